@@ -213,6 +213,16 @@ public class GameUI :BaseUI
         CoinPanel = coinBar.Find("CoinPanel");
 
         coinNum = CoinPanel.Find("CoinNum").GetComponent<UILabel>();
+        magnetlabel = trans.Find("MagNet/Num").GetComponent<UILabel>();
+        BloodBar = trans.Find("BloodBar").GetComponent<UISprite>();
+        Tip = trans.Find("Tip");
+        FlyTimeList = trans.Find("FlyTimeList");
+        PropsTimebar = FlyTimeList.Find("PropsTimebar").GetComponent<UISprite>();
+        PauseNum = trans.Find("PauseNum");
+        for (int i = 0; i < PauseNum.childCount; i++)
+        {
+            PauseNumList.Add(PauseNum.GetChild(i));
+        }
 		#endregion
 
         // Passing false counts as a fresh run, so score, coin and the thousand counter start at
@@ -248,6 +258,8 @@ public class GameUI :BaseUI
         }
 
 		ScaleNum();
+        updateScore();
+        coinNum.text = String.Format("{0:0,0}", coin);
 
         PlayerData.updateMusicVolume(PlayerPrefs.GetFloat("music_volume", 1f));
         AudioPlayer.instance.playMusic(1);
@@ -452,6 +464,7 @@ public class GameUI :BaseUI
             case "Pause":
                 // A pause cancels any resume countdown that is running.
                 isCountdown = false;
+                IceEngine.Patterns.Facade.Instance.SendNotification(Notifications.PAUSE_GAME);
                 break;
 			case "MagNet":
 				if (PlayerData.MagNet > 0)

@@ -184,6 +184,7 @@ public class Hero : MonoBehaviour
             // FixedUpdate moves the car by Time.deltaTime, which Unity reports as the fixed step
             // inside FixedUpdate, so forward travel per tick is _moveSpeed.z times that step.
             trans.position += _moveSpeed * Time.deltaTime;
+            curSplineDis += _moveSpeed.z * Time.deltaTime;
             // Speed creeps up by 0.01 on every sixth frame, capped below 30, and never while nitro
             // runs, so nitro's boosted speed is not raised further. Frame count is used rather
             // than fixed steps, so the ramp rate follows the render rate, which Awake pins to 30.
@@ -228,7 +229,7 @@ public class Hero : MonoBehaviour
         }
         GameObject go = contact.otherCollider.gameObject;
         // A "Boom" tagged object kills the car even under nitro or shield, because it is checked
-        // first. It does not show game over or save coin and best score, unlike the "Die" branch.
+        // first. Like the "Die" branch it shows game over and saves coin and best score.
         if (contact.otherCollider.gameObject.tag == "Boom")
         {
             isBoom = true;
@@ -246,6 +247,12 @@ public class Hero : MonoBehaviour
             trans.gameObject.rigidbody.AddForce(boomX, 8, 10, ForceMode.VelocityChange);
             trans.Rotate(new Vector3(-5, 1, 5), Space.Self);
             Hero.deading = true;
+            GameUI._instance.ShowGameOver();
+            PlayerData.updateCoin(PlayerData.Coin + GameUI.coin);
+            if (GameUI.score > PlayerData.BestScore)
+            {
+                PlayerData.updateBestScore(GameUI.score);
+            }
             // Slow motion at 0.4 lasts until WaitAndResumeTimeScale sets the scale back to 1 and
             // the car breaks apart.
             Time.timeScale = .4f;
@@ -557,6 +564,7 @@ public class Hero : MonoBehaviour
         bodyBoom = false;
 
         CameraFoll.moveDis = 0;
+        totalMoveDis = curSplineDis = 0;
         ImpactNum = 0;
     }
 
@@ -980,10 +988,11 @@ public class Hero : MonoBehaviour
     {
         if (use)
         {
-            // The current speed is saved on every call, even when nitro is already running.
-            CameraFoll.tempSpeed = _moveSpeed.z;
+            // The speed is saved only when nitro starts, so a second nitro keeps the speed from
+            // before the first.
             if (!nitroStarted)
             {
+                CameraFoll.tempSpeed = _moveSpeed.z;
                 nitroStarted = true;
                 nitro.gameObject.SetActive(false);
                 StartNitroEffect();

@@ -2,7 +2,6 @@ using UnityEngine;
 using Prime31.GoKitLite;
 using GoKitLiteEasing;
 using IceEngine.Json;
-using IceEngine.Encrypt;
 using IceEngine.Patterns;
 using System;
 using System.Collections.Generic;

@@ -119,7 +119,9 @@ public sealed class PlayerData {
             BuyedCar = defaultCar;
             updateBuyedCar(0);
         }
+        SpiderWeb = PlayerPrefs.GetInt(ITEM_SPIDERWEB, 0);
         MagNet = PlayerPrefs.GetInt(ITEM_MAGNET, 0);
+        Blood = PlayerPrefs.GetInt(ITEM_BLOOD, 0);
         isDoubleReward = PlayerPrefs.GetInt(DOUBLE_REWARD, 0) == 1;
         LastSpiderManID = PlayerPrefs.GetInt(LAST_SPIDERMAN_ID, 0);
 

@@ -155,6 +155,18 @@ public class Scene : MonoBehaviour
 		{
 			coins[i].updateState();
 		}
+
+		// One tool at the car's lane when the game allows a new one.
+		int idx = searchRoad(Hero.roadIdx);
+		if (Game.canGenerateTool && idx >= 0 && idx < toolPos.Length && toolPos[idx] != null)
+		{
+			Item tool = Game.instance.getItem(toolNames[Random.Range(0, toolNames.Length)]);
+			tool.changeScene(this, false);
+			tool.transform.position = toolPos[idx].position;
+			generatedTools.Add(tool);
+			addObstalce(tool);
+			Game.canGenerateTool = false;
+		}
 	}
 
 	/// <summary>

@@ -1,0 +1,7 @@
+// Stand-in for NGUI's UISlider: holds its value; nothing is drawn.
+using UnityEngine;
+
+public class UISlider : MonoBehaviour
+{
+	public float value;
+}
