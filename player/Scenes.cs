@@ -10,6 +10,9 @@ public static class Scenes
 	public const float Lane = 2.67f, SegmentLength = 100;
 	// Road segments, the same names in every area (City, Roof, Electric); each follows any other.
 	public static readonly string[] Roads = { "Road1", "Road2", "Road3" };
+	// Also in every area: a fork (a second, right-hand spline), the goblin boss's segment, and the
+	// tutorial segment, which no list names (Hero.hideGuide drops the speed to its spline value).
+	public const string Fork = "Fork", BossRoad = "BossRoad", Guide = "Guide";
 	static readonly string[] Areas = { "City", "Roof", "Electric" };
 
 	public static void Register()
@@ -31,11 +34,16 @@ public static class Scenes
 			EngineHost.RegisterPrefab("Hero/SpiderMan" + id, () => Car("SpiderMan" + id));
 		}
 		foreach (string area in Areas)
+		{
 			for (int i = 0; i < Roads.Length; i++)
 			{
 				int idx = i;
 				EngineHost.RegisterPrefab("Scene/" + area + "/" + Roads[idx], () => Segment(idx));
 			}
+			EngineHost.RegisterPrefab("Scene/" + area + "/" + Fork, ForkSegment);
+			EngineHost.RegisterPrefab("Scene/" + area + "/" + BossRoad, BossSegment);
+			EngineHost.RegisterPrefab("Scene/" + area + "/" + Guide, GuideSegment);
+		}
 
 		EngineHost.RegisterPrefab("Props/Coin", () =>
 		{
@@ -167,10 +175,14 @@ public static class Scenes
 
 	static Game.SpecialScene Special()
 	{
-		// The area changes after 2000 units of road; no boss segments.
+		// The boss segment comes after 600 units of road, the area changes after 2000.
 		return new Game.SpecialScene
 		{
-			config = new[] { new Game.SpecialScene.SceneConfig { changeLevel = true, dis = 2000, names = new string[0] } }
+			config = new[]
+			{
+				new Game.SpecialScene.SceneConfig { isBoss = true, dis = 600, names = new[] { BossRoad } },
+				new Game.SpecialScene.SceneConfig { changeLevel = true, dis = 2000, names = new string[0] },
+			}
 		};
 	}
 
@@ -199,13 +211,7 @@ public static class Scenes
 	// line, obstacles and pickups (segment 2 also has the boss truck).
 	static GameObject Segment(int idx)
 	{
-		GameObject seg = Node(Roads[idx]);
-		seg.AddComponent<Spline>();
-		Node("Node0", seg).AddComponent<SplineNode>();
-		Node("Node1", seg, 0, 0, SegmentLength).AddComponent<SplineNode>();
-		// Ground reaches a little past both ends so the car never drops between segments.
-		Box("Collider", seg, new Vector3(0, -0.5f, SegmentLength / 2), new Vector3(4 * Lane, 1, SegmentLength + 10), false).layer = Ground;
-		Box("Flag", seg, new Vector3(0, 1, SegmentLength - 2), new Vector3(4 * Lane, 4, 1), true).AddComponent<SceneFlag>();
+		GameObject seg = Road(Roads[idx]);
 		Transform[] tools = new Transform[3];
 		for (int i = 0; i < 3; i++)
 			tools[i] = Node("ToolPos" + i, seg, (i - 1) * Lane, 1, 40).transform;
@@ -238,13 +244,73 @@ public static class Scenes
 				});
 				break;
 		}
+		Add<Scene>(seg, s => s.toolPos = tools);
+		return seg;
+	}
+
+	// A plain segment: spline, ground, the flag at the end and the follower lists (every road and
+	// the fork).
+	static GameObject Road(string name)
+	{
+		GameObject seg = Node(name);
+		Path(seg);
+		// Ground reaches a little past both ends so the car never drops between segments.
+		Box("Collider", seg, new Vector3(0, -0.5f, SegmentLength / 2), new Vector3(4 * Lane, 1, SegmentLength + 10), false).layer = Ground;
+		Box("Flag", seg, new Vector3(0, 1, SegmentLength - 2), new Vector3(4 * Lane, 4, 1), true).AddComponent<SceneFlag>();
 		Add<Scene>(seg, s =>
 		{
-			string[] next = Roads;
+			string[] next = { Roads[0], Roads[1], Roads[2], Fork };
 			s.within1200Scenes = s.within2400Scenes = s.within3600Scenes = s.above3600Scenes = next;
-			s.toolPos = tools;
 		});
 		return seg;
+	}
+
+	static void Path(GameObject seg)
+	{
+		seg.AddComponent<Spline>();
+		Node("Node0", seg).AddComponent<SplineNode>();
+		Node("Node1", seg, 0, 0, SegmentLength).AddComponent<SplineNode>();
+	}
+
+	// A fork: a right-hand spline beside the road; the car's lane picks the follower.
+	static GameObject ForkSegment()
+	{
+		GameObject seg = Road(Fork);
+		Path(Node("Right", seg, Lane));
+		Add<Scene>(seg, s => { s.leftScenes = new[] { Roads[0] }; s.rightScenes = new[] { Roads[1] }; });
+		return seg;
+	}
+
+	// The goblin boss's segment: the boss model (animation events reach Boss through Group),
+	// its bombs, a bomb trigger and the launcher lights.
+	static GameObject BossSegment()
+	{
+		GameObject seg = Road(BossRoad);
+		GameObject goblin = Node("Goblin", seg, 0, 3, 60);
+		goblin.AddComponent<Boss>();
+		Node("Group", goblin).AddComponent<Group>();
+		Zone("Bomb", seg, -Lane, 50, false).AddComponent<Bomb>();
+		Zone("BombTrigger", seg, 0, 40, true).AddComponent<BombTrigger>();
+		Node("Lights", seg, 0, 4, 70).AddComponent<Lights>();
+		Add<Scene>(seg, s => s.isBossScene = true);
+		return seg;
+	}
+
+	// The tutorial: a step zone, then the zone that ends the guide.
+	static GameObject GuideSegment()
+	{
+		GameObject seg = Road(Guide);
+		Add<GuideItem>(Zone("GuideLeft", seg, 0, 30, true), g => g.guideType = GuideItem.GuideType.Left);
+		Add<GuideItem>(Zone("GuideEnd", seg, 0, 60, true), g => g.guideType = GuideItem.GuideType.End);
+		return seg;
+	}
+
+	// A box across the road (or a lane's width when not a trigger) at x, z of the segment.
+	static GameObject Zone(string name, GameObject seg, float x, float z, bool trigger)
+	{
+		GameObject zone = Node(name, seg, x, 1, z);
+		Collider(zone, Vector3.zero, trigger ? new Vector3(4 * Lane, 4, 1) : Vector3.one, trigger);
+		return zone;
 	}
 
 	static void Coins(GameObject seg, int lane, float z)
