@@ -153,7 +153,7 @@ public static class Scenes
 		GameObject pauseNum = Node("PauseNum", ui);
 		foreach (string n in Words("0 1 2"))
 			Node(n, pauseNum);
-		Node("Tip", ui);
+		Node("Tip", ui).SetActive(false);
 		Node("PropsTimebar", Node("FlyTimeList", ui)).AddComponent<UISprite>();
 		Node("BloodBar", ui).AddComponent<UISprite>();
 		foreach (string b in Words("Pause Blood LeftButton RightButton"))
@@ -277,7 +277,8 @@ public static class Scenes
 	{
 		GameObject seg = Road(Fork);
 		Path(Node("Right", seg, Lane));
-		Add<Scene>(seg, s => { s.leftScenes = new[] { Roads[0] }; s.rightScenes = new[] { Roads[1] }; });
+		// Two names each, so a pick that repeats the segment before can be drawn again.
+		Add<Scene>(seg, s => { s.leftScenes = new[] { Roads[0], Roads[2] }; s.rightScenes = new[] { Roads[1], Roads[2] }; });
 		return seg;
 	}
 

@@ -44,6 +44,8 @@ public class GameMediator : Mediator
 				Game.instance.restart();
 				break;
 			case Notifications.CLOSE_RESULT:
+				// A crash slows time down; the menu runs at normal speed.
+				Time.timeScale = 1;
 				Application.LoadLevel("Main");
 				break;
 		}

@@ -251,6 +251,7 @@ public class GameUI :BaseUI
             score = 0;
             coin = 0;
             ThousandScore = 0;
+            movedis = 0;
         }
         else
         {
