@@ -45,7 +45,8 @@ public class CameraFoll : MonoBehaviour
 				distance = Mathf.Lerp(distance, -3.6f,  3 * Time.deltaTime);
 				float speed = Mathf.Lerp(40, tempSpeed, 5);
 				Hero._moveSpeed = new Vector3(0, 0, speed);
-				if (speed > Hero._moveSpeed.z + 1)
+				// Nitro is over once the camera is back behind the car.
+				if (distance > -3.7f)
 				{
 					Game.instance.hero.nitroOver = false;
 				}

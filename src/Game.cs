@@ -694,6 +694,8 @@ public class Game : MonoBehaviour
 		{
 			list.Add(scene);		
 			scene.recycleCoins();
+			if(scene.truck != null)
+				scene.truck.Destroy();
 			scene.gameObject.SetActive(false);
 		}
 	}	

@@ -1023,6 +1023,7 @@ public class Hero : MonoBehaviour
         else
         {
             shieldStarted = false;
+            shieldEffect.gameObject.SetActive(false);
         }
     }
 
