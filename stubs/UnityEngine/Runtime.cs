@@ -104,7 +104,7 @@ namespace UnityEngine
 		internal static void Reset() { held.Clear(); nextDown.Clear(); nextUp.Clear(); EndFrame(); }
 	}
 
-	// Kept in a text file at EngineHost.PrefsPath ("key<TAB>i|f|s<TAB>value" lines, invariant culture),
+	// Kept in a text file at EngineHost.PrefsPath ("key<TAB>i|f<TAB>value" lines, invariant culture),
 	// read on first use, written by Save and by Application.Quit.
 	public static class PlayerPrefs
 	{
@@ -121,10 +121,8 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Data.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Data.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { object v; return Data.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { Data[key] = value; }
 		public static void SetFloat(string key, float value) { Data[key] = value; }
-		public static void SetString(string key, string value) { Data[key] = value ?? ""; }
 		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 		public static void DeleteAll() { Data.Clear(); }
 
@@ -134,12 +132,9 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in data.OrderBy(kv => kv.Key, StringComparer.Ordinal))
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
 				string value = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(value)).Append('\n');
+				sb.Append(kv.Key).Append('\t').Append(kv.Value is int ? "i" : "f").Append('\t').Append(value).Append('\n');
 			}
-			string dir = Path.GetDirectoryName(Path.GetFullPath(EngineHost.PrefsPath));
-			Directory.CreateDirectory(dir);
 			File.WriteAllText(EngineHost.PrefsPath, sb.ToString());
 		}
 
@@ -154,24 +149,8 @@ namespace UnityEngine
 			{
 				string[] p = line.Split('\t');
 				if (p.Length != 3) continue;
-				string v = Unescape(p[2]);
-				data[Unescape(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-					: p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+				data[p[0]] = p[1] == "i" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
 			}
-		}
-
-		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-		static string Unescape(string s)
-		{
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < s.Length; i++)
-			{
-				if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
-				char c = s[++i];
-				sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-			}
-			return sb.ToString();
 		}
 	}
 
