@@ -10,9 +10,10 @@ public static class Scenes
 	public const float Lane = 2.67f, SegmentLength = 100;
 	// Road segments, the same names in every area (City, Roof, Electric); each follows any other.
 	public static readonly string[] Roads = { "Road1", "Road2", "Road3" };
-	// Also in every area: a fork (a second, right-hand spline), the goblin boss's segment, and the
-	// tutorial segment, which no list names (Hero.hideGuide drops the speed to its spline value).
-	public const string Fork = "Fork", BossRoad = "BossRoad", Guide = "Guide";
+	// Also in every area: a fork (a second, right-hand spline), the goblin boss's segment and the boss
+	// road after it (the boss configs name both, no list does), and the tutorial segment, which no list
+	// names (Hero.hideGuide drops the speed to its spline value).
+	public const string Fork = "Fork", BossRoad = "BossRoad", BossExit = "BossExit", Guide = "Guide";
 	static readonly string[] Areas = { "City", "Roof", "Electric" };
 
 	public static void Register()
@@ -42,6 +43,12 @@ public static class Scenes
 			}
 			EngineHost.RegisterPrefab("Scene/" + area + "/" + Fork, ForkSegment);
 			EngineHost.RegisterPrefab("Scene/" + area + "/" + BossRoad, BossSegment);
+			EngineHost.RegisterPrefab("Scene/" + area + "/" + BossExit, () =>
+			{
+				GameObject seg = Road(BossExit);
+				Add<Scene>(seg, s => s.isBossScene = true);
+				return seg;
+			});
 			EngineHost.RegisterPrefab("Scene/" + area + "/" + Guide, GuideSegment);
 		}
 
@@ -127,9 +134,9 @@ public static class Scenes
 		Add<Game>(Node("Game"), g =>
 		{
 			g.startScenes = Roads;
-			g.citySpecialScene = Special();
-			g.roofSpecialScene = Special();
-			g.elecSpecialScene = Special();
+			g.citySpecialScene = Special(true);
+			g.roofSpecialScene = Special(false);
+			g.elecSpecialScene = Special(true);
 		});
 
 		GameObject root = UIRoot();
@@ -152,7 +159,8 @@ public static class Scenes
 		Label("Num", Button("MagNet", ui), "0");
 		GameObject pauseNum = Node("PauseNum", ui);
 		foreach (string n in Words("0 1 2"))
-			Node(n, pauseNum);
+			Node(n, pauseNum).SetActive(false);
+		pauseNum.SetActive(false);
 		Node("Tip", ui).SetActive(false);
 		Node("PropsTimebar", Node("FlyTimeList", ui)).AddComponent<UISprite>();
 		Node("BloodBar", ui).AddComponent<UISprite>();
@@ -173,15 +181,17 @@ public static class Scenes
 		Add<GameUI>(ui, g => g.resultDlg = dlg);
 	}
 
-	static Game.SpecialScene Special()
+	// The boss segments come after 600 units of road, the area changes after 2000. Only areas whose
+	// boss can be beaten have them: nothing sets Game.eManFighted, the roof's boss.
+	static Game.SpecialScene Special(bool boss)
 	{
-		// The boss segment comes after 600 units of road, the area changes after 2000.
+		Game.SpecialScene.SceneConfig change = new Game.SpecialScene.SceneConfig { changeLevel = true, dis = 2000, names = new string[0] };
 		return new Game.SpecialScene
 		{
-			config = new[]
+			config = !boss ? new[] { change } : new[]
 			{
-				new Game.SpecialScene.SceneConfig { isBoss = true, dis = 600, names = new[] { BossRoad } },
-				new Game.SpecialScene.SceneConfig { changeLevel = true, dis = 2000, names = new string[0] },
+				new Game.SpecialScene.SceneConfig { isBoss = true, dis = 600, names = new[] { BossRoad, BossExit } },
+				change,
 			}
 		};
 	}
@@ -235,12 +245,12 @@ public static class Scenes
 			case 2:
 				Vehicle("Car", seg, 0, 80, Item.ItemType.MovingCar);
 				Pickup("Speed", seg, Item.ItemType.Speed, 1, 50);
-				GameObject truck = Node("Truck", seg, 0, 0, 50);
+				GameObject truck = Node("Truck", seg, 0, 0, 35);
 				Node("Body", truck);
 				Add<Truck>(truck, t =>
 				{
-					t.activeDis = 30; t.activeSpeed = 10; t.driveAwaySpeed = 20; t.attackDis = 40;
-					t.changeRoadTime = 1; t.canDis = 15; t.moveDis = 150; t.hideDis = 100;
+					t.activeDis = 15; t.activeSpeed = 10; t.driveAwaySpeed = 40; t.attackDis = 20;
+					t.changeRoadTime = 1; t.canDis = 8; t.moveDis = 60; t.hideDis = 40;
 				});
 				break;
 		}
@@ -282,14 +292,25 @@ public static class Scenes
 		return seg;
 	}
 
-	// The goblin boss's segment: the boss model (animation events reach Boss through Group),
+	// The goblin fight's clip: the events Group forwards, in seconds from the segment coming into play
+	// (then the car is about 100 units before it): it starts as the car comes up to the segment, before
+	// the segment after it is chosen, and ends while the car is on it.
+	static readonly string[] fight = Words("Appear AttackPrepare AttackLeft AttackLeftOver AttackRight AttackRightOver AttackDouble AttackDoubleOver AttackNear AttackFly AttackRetreat FlyPose Fly Hurt Skydive");
+	static readonly float[] fightTimes = { 1.5f, 2, 2.3f, 2.6f, 3, 3.3f, 3.6f, 3.9f, 4.2f, 4.5f, 4.8f, 5.1f, 5.3f, 5.6f, 6 };
+
+	// The goblin boss's segment: the boss model (its clip's events reach Boss through Group),
 	// its bombs, a bomb trigger and the launcher lights.
 	static GameObject BossSegment()
 	{
 		GameObject seg = Road(BossRoad);
 		GameObject goblin = Node("Goblin", seg, 0, 3, 60);
 		goblin.AddComponent<Boss>();
-		Node("Group", goblin).AddComponent<Group>();
+		GameObject group = Node("Group", goblin);
+		group.AddComponent<Group>();
+		AnimationClip clip = new AnimationClip { name = "Fight" };
+		for (int i = 0; i < fight.Length; i++)
+			clip.AddEvent(new AnimationEvent { time = fightTimes[i], functionName = fight[i] });
+		Add<Animation>(group, a => a.clip = clip);
 		Zone("Bomb", seg, -Lane, 50, false).AddComponent<Bomb>();
 		Zone("BombTrigger", seg, 0, 40, true).AddComponent<BombTrigger>();
 		Node("Lights", seg, 0, 4, 70).AddComponent<Lights>();

@@ -30,8 +30,8 @@ public class HudTests : Play
 	}
 
 	/// <summary>
-	/// A run from seed 0 starts on Road3: a swerve through its coin line (5 coins) and back into
-	/// the middle lane, where the moving car ends the run; then the result dialog.
+	/// A run from seed 6 starts on Road3: a swerve through its coin line (5 coins) and back into
+	/// the middle lane, where a burning can from the truck ends the run; then the result dialog.
 	/// </summary>
 	static void CrashRun()
 	{
@@ -45,12 +45,12 @@ public class HudTests : Play
 	[Fact]
 	public void FatalCrashShowsGameOverThenResultWithRestartAndClose()
 	{
-		EngineHost.SetSeed(0);
+		EngineHost.SetSeed(6);
 		StartRun();
 		CrashRun();
 		string score = Label("ScoreBar/ScoreNum");
 		Assert.Equal(new[] { score, "05", score }, new[] { "Score", "Coins", "Best" }.Select(l => Label("ResultDlg/" + l)));
-		EngineHost.SetSeed(0);
+		EngineHost.SetSeed(6);
 		Run("tap Restart");
 		Assert.Null(Label("ResultDlg/Score"));
 		Assert.Equal("00", Label("CoinPanel/CoinNum"));
@@ -74,6 +74,7 @@ public class HudTests : Play
 	{
 		StartRun();
 		Run("wait 10");
+		Assert.False(Shown("PauseNum") || Shown("0") || Shown("1") || Shown("2"));
 		Run("tap Pause");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(GameUI.pauseGame);
@@ -153,8 +154,9 @@ public class HudTests : Play
 	[Fact]
 	public void TipSlidesInForThreeSecondsEveryThousandUnits()
 	{
+		// Seed 1: the left lane of the first segments is clear.
+		EngineHost.SetSeed(1);
 		StartRun();
-		// The left lane of the first segments is clear.
 		Run("press LeftButton", "wait 14");
 		Assert.InRange(Hero.getMoveDis(), 11, 13);
 		Transform tip = Find("Tip").transform;
@@ -188,8 +190,8 @@ public class HudTests : Play
 	[Fact]
 	public void PowerUpTimersRunFiveSecondsThenEndTheHeroEffects()
 	{
-		// Seed 3: no burning can and no pickup in the 200 units the nitro drives.
-		EngineHost.SetSeed(3);
+		// Seed 1: no burning can and no pickup in the 200 units the nitro drives.
+		EngineHost.SetSeed(1);
 		StartRun();
 		Car.UseMagnet(true);
 		Car.UseNitro(true);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -142,21 +143,24 @@ public class RoadTests : RunPlay
 	}
 
 	[Fact]
-	public void TruckAppearsDropsCansAndDrivesAway()
+	public void TruckDropsCansThatTheCarMeetsAndDrivesAway()
 	{
-		Begin("Road3");
-		EngineHost.SetSeed(1);
+		// Seed 12 starts on Road3; the car keeps to the left lane, drives through plain cans and
+		// into a burning one before the flag.
+		EngineHost.SetSeed(12);
+		Begin();
+		Put(-Lane, H.trans.position.z);
+		Scene road = Chain[0];
 		Truck truck = Live<Truck>("Truck");
 		List<Truck.State> states = new List<Truck.State> { truck.TruckState };
 		HashSet<Can> hidden = new HashSet<Can>();
-		bool reused = false, burning = false, plain = false, lanes = false;
-		for (int i = 0; i < 400; i++)
+		bool reused = false, lanes = false, passed = false;
+		Can crash = null;
+		for (int i = 0; i < 200 && (crash == null || states.Last() != Truck.State.Wait); i++)
 		{
 			Run("wait 0");
 			if (truck.TruckState != states.Last())
 				states.Add(truck.TruckState);
-			if (truck.TruckState == Truck.State.Appear)
-				Put(0, H.trans.position.z, 50);
 			lanes |= truck.body.localPosition.x != 0;
 			foreach (Can can in EngineHost.SceneObjects().Select(o => o.GetComponent<Can>()).Where(c => c != null))
 			{
@@ -166,41 +170,71 @@ public class RoadTests : RunPlay
 				else
 				{
 					reused |= hidden.Contains(can);
-					bool fire = can.transform.Find("Fire").gameObject.activeSelf;
-					Assert.Equal(fire ? "Boom" : "Untagged", can.tag);
-					burning |= fire;
-					plain |= !fire;
+					Assert.Equal(can.transform.Find("Fire").gameObject.activeSelf ? "Boom" : "Untagged", can.tag);
+					bool inLane = can.transform.position.x == -Lane && Mathf.Abs(can.transform.position.z - H.trans.position.z) < 2.5f;
+					passed |= inLane && can.tag == "Untagged" && !Hero.deading;
+					if (inLane && Hero.deading && crash == null)
+						crash = can;
 				}
 			}
 		}
 		Assert.Equal(new[] { Truck.State.Wait, Truck.State.Appear, Truck.State.DropCan }, states.Take(3));
 		Assert.Contains(Truck.State.ChangeRoad, states);
 		Assert.Equal(new[] { Truck.State.DriveAway, Truck.State.Wait }, states.Skip(states.Count - 2));
-		Assert.True(lanes && reused && burning && plain);
-		Assert.Equal(new Vector3(0, 0, 50), truck.transform.localPosition);
-		Game.instance.recycleScene(truck.transform.root.GetComponent<Scene>());
+		Assert.True(lanes && reused && passed);
+		Assert.Equal("Boom", crash.tag);
+		Assert.Equal("GAME OVER", Label("Tital/GameOver"));
+		Assert.True(road.gameObject.activeSelf);
+		Assert.InRange(H.trans.position.z, 50, 98);
+		Assert.Equal(new Vector3(0, 0, 35), truck.transform.localPosition);
+		Game.instance.recycleScene(road);
 		Assert.DoesNotContain(EngineHost.SceneObjects(), o => o.GetComponent<Can>() != null);
 	}
 
 	[Fact]
-	public void GoblinEventsStartTheFightThrowBombsAndEndIt()
+	public void GoblinFightsAsItsRoadComesThenTheRoadGoesOnIntoTheNextArea()
 	{
-		Begin("BossRoad");
-		GameObject group = Find("Group");
-		group.SendMessage("Appear");
-		Assert.True(Hero.fightingBoss);
-		group.SendMessage("AttackLeft");
-		group.SendMessage("AttackRight");
-		group.SendMessage("AttackDouble");
-		Vector3 goblin = group.transform.parent.position;
-		GameObject[] red = EngineHost.SceneObjects().Where(o => o.name == "Goblin_Boom_1(Clone)").ToArray();
-		Assert.Equal(2, red.Length);
-		Assert.Equal(goblin + GameConfig.BOMB_INIT_LEFT_POSITION_TO_BOSS, red[0].transform.position);
+		// A played run, every obstacle taken out of the car's way before each frame.
+		Begin();
+		List<string> road = new List<string>();
+		List<Boss.State> fight = new List<Boss.State>();
+		float fightFrom = 0, fightTo = 0, bossRoad = 0;
+		while (H.trans.position.z < 2300)
+		{
+			foreach (GameObject o in EngineHost.SceneObjects())
+				if (o.activeInHierarchy && (o.tag == "OBS" || o.tag == "Boom") && o.transform.root != H.transform)
+					o.SetActive(false);
+			Run("wait 0");
+			Assert.False(Hero.deading);
+			if (road.Count == 0 || Chain[1].name != road.Last())
+				road.Add(Chain[1].name);
+			if (Chain[0].name == "BossRoad")
+				bossRoad = Chain[0].transform.position.z;
+			if (Boss.instance != null && (fight.Count == 0 || Boss.instance.state != fight.Last()))
+			{
+				fight.Add(Boss.instance.state);
+				if (Boss.instance.state == Boss.State.Appear)
+				{
+					Assert.True(Hero.fightingBoss);
+					fightFrom = H.trans.position.z;
+				}
+				if (Boss.instance.state == Boss.State.Skydive)
+				{
+					Assert.True(Game.goblinFighted && !Hero.fightingBoss);
+					fightTo = H.trans.position.z;
+				}
+			}
+		}
+		Assert.Equal(Enum.GetValues<Boss.State>().Skip(1), fight.SkipWhile(s => s == Boss.State.None));
+		Assert.Equal(2, EngineHost.SceneObjects().Count(o => o.name == "Goblin_Boom_1(Clone)"));
 		Assert.Equal(2, EngineHost.SceneObjects().Count(o => o.name == "Goblin_Boom_2(Clone)"));
-		Assert.Equal("Boom", red[0].tag);
-		group.SendMessage("Skydive");
-		Assert.False(Hero.fightingBoss);
-		Assert.True(Game.goblinFighted);
+		// The fight starts before the car reaches the goblin's road and ends on it.
+		Assert.InRange(fightFrom, bossRoad - 100, bossRoad);
+		Assert.InRange(fightTo, bossRoad, bossRoad + 98);
+		int boss = road.IndexOf("BossRoad");
+		Assert.Equal("BossExit", road[boss + 1]);
+		Assert.All(road.Skip(boss + 2), n => Assert.Contains(n, Scenes.Roads.Append(Scenes.Fork)));
+		Assert.Equal(1, Game.instance.curLevel);
 	}
 
 	static int Coins(Scene road)

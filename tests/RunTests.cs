@@ -111,6 +111,8 @@ public class RunTests : RunPlay
 	[Fact]
 	public void CarDrivesSteersAndScores()
 	{
+		// Seed 1: nothing in the car's way while it steers.
+		EngineHost.SetSeed(1);
 		Hero h = Begin();
 		// Two fixed steps fall in every sixth frame, each adding 0.01, until 30.
 		Run("wait " + (5 - Time.frameCount % 6));

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine core: object registry, lifecycle (Awake, Start, FixedUpdate, Update,
-// LateUpdate), coroutines, messages, Instantiate's copy and scene loading; plain C#, no Unity code.
+// LateUpdate), coroutines, animation events, messages, Instantiate's copy and scene loading; plain C#,
+// no Unity code.
 // Scripts' methods are found by name through reflection (private too), cached per type. An exception in
 // a script is written to standard error and the frame goes on, as Unity logs it and goes on.
 using System;
@@ -271,6 +272,14 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
+		static void Animate()
+		{
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed)
+					foreach (Component c in go.comps.ToArray())
+						if (c is Animation a && !a.destroyed) a.Animate();
+		}
+
 		// ---- frames and scenes ----
 
 		internal static void Step(int frames)
@@ -304,6 +313,7 @@ namespace UnityEngine
 				RunStarts();
 				Run("Update");
 				RunCoroutines();
+				Animate();
 				Run("LateUpdate");
 			}
 			finally

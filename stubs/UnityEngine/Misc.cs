@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine holders (UnityEngine.Camera, Renderer, Material, Animation, AnimationState,
-// AnimationClip, Animator, ParticleEmitter, AudioSource, AudioClip, GUISkin, the attributes and enums);
-// plain C#, no Unity code. They hold values; nothing is drawn, animated or heard.
+// AnimationClip, AnimationEvent, Animator, ParticleEmitter, AudioSource, AudioClip, GUISkin, the attributes
+// and enums); plain C#, no Unity code. They hold values; nothing is drawn, animated or heard. An Animation
+// plays only its clip's events.
 using System;
 using System.Collections.Generic;
 
@@ -88,6 +89,10 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		internal string playing;
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		float clipTime = -1;   // below 0: not playing, starts again once active and enabled
+		int sent;
 
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
 		{
@@ -107,6 +112,25 @@ namespace UnityEngine
 				return s;
 			}
 		}
+
+		// Each frame: the clip from the start when it has just become active, then every event whose time
+		// has passed, once, by SendMessage to this object.
+		internal void Animate()
+		{
+			if (!enabled || !gameObject.activeInHierarchy) { clipTime = -1; return; }
+			if (clip is null || clipTime < 0 && !playAutomatically) return;
+			if (clipTime < 0) { clipTime = 0; sent = 0; }
+			else clipTime += Time.deltaTime;
+			while (sent < clip.events.Count && clip.events[sent].time <= clipTime)
+				gameObject.SendMessage(clip.events[sent++].functionName);
+		}
+
+		internal override void CopyFrom(Component o, Dictionary<object, object> map)
+		{
+			base.CopyFrom(o, map);
+			Animation a = (Animation)o;
+			clip = a.clip; playAutomatically = a.playAutomatically;
+		}
 	}
 
 	public class AnimationState
@@ -115,7 +139,24 @@ namespace UnityEngine
 		public float speed = 1f;
 	}
 
-	public class AnimationClip : Object { }
+	public class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
+		// Kept in time order.
+		public void AddEvent(AnimationEvent evt)
+		{
+			int i = events.Count;
+			while (i > 0 && events[i - 1].time > evt.time) i--;
+			events.Insert(i, evt);
+		}
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
 
 	public class Animator : Behaviour { }
 
