@@ -433,10 +433,12 @@ public class Game : MonoBehaviour
 		
 		// A pick that matches the current segment's name is thrown away and the choice is made
 		// again, so the same prefab never runs twice in a row; this recursion ends only once a
-		// different name is drawn.
+		// different name is drawn. A level change this pick came with still happens.
 		if(nextSceneName.Equals(scene.name))
 		{
 			createNextScene(scene);
+			if(nextChangeLevel)
+				changeLevel();
 			return ;
 		}
 			

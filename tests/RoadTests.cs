@@ -103,6 +103,13 @@ public class RoadTests : RunPlay
 		Assert.Equal("Guide", Next(690));
 		Assert.Equal(1, g.curLevel);
 		Assert.Equal(0f, Get(g, "totalSceneDis"));
+
+		// A level change holds when its pick repeats the segment being left and is drawn again.
+		g.roofSpecialScene.config = new[] { new SceneConfig { changeLevel = true, dis = 0, names = new string[0] } };
+		Chain[1].within1200Scenes = Enumerable.Repeat(Chain[0].name, 20).Append("Fork").ToArray();
+		g.createNextScene(Chain[0]);
+		Assert.Equal("Fork", Chain[1].name);
+		Assert.Equal(2, g.curLevel);
 	}
 
 	[Fact]
