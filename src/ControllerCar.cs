@@ -34,7 +34,7 @@ public class ControllerCar : MonoBehaviour
 		if (Input.GetKeyDown (KeyCode.W) && vcl.accel < 0.1) {
 			vcl.accel += 0.01f;
         }
-		if (Input.GetKeyDown (KeyCode.D) && vcl.accel > 0.0f)
+		if (Input.GetKeyDown (KeyCode.S) && vcl.accel > 0.0f)
 		{
 			vcl.accel -= 0.01f;
 		}

@@ -199,6 +199,10 @@ public class Game : MonoBehaviour
 		rewardChanging = false;
 		generateToolTime = 0f;
 		canGenerateTool = false;
+		// A new run starts in the first area with its whole schedule ahead.
+		curLevel = 0;
+		totalSceneDis = 0;
+		resetSpecialScenes();
 		initScenes();
 		gcTimes = 1;
 		initHero();		
@@ -704,8 +708,8 @@ public class Game : MonoBehaviour
 		
 	private void changeLevel()
 	{		
-		// Areas cycle 0, 1, 2 and back to 0; distance and boss flags reset so each area's schedule
-		// starts over.
+		// Areas cycle 0, 1, 2 and back to 0; distance, boss flags and special configs reset so each
+		// area's schedule starts over.
 		++curLevel;
 		if(curLevel >= 3)
 		{
@@ -715,6 +719,18 @@ public class Game : MonoBehaviour
 		totalSceneDis = 0;
 		goblinFighted = false;
 		eManFighted = false;
+		resetSpecialScenes();
+	}
+	
+	private void resetSpecialScenes()
+	{
+		foreach(SpecialScene special in new SpecialScene[]{citySpecialScene, roofSpecialScene, elecSpecialScene})
+		{
+			for(int i=special.config.Length-1; i>=0; --i)
+			{
+				special.config[i].refreshed = false;
+			}
+		}
 	}
 		
 	public void releaseScenes(bool allScene)

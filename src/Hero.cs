@@ -156,6 +156,7 @@ public class Hero : MonoBehaviour
 
 		isBoom = false;
         bodyBoom = false;
+        tweenTimeScale = false;
     }
 	
     void Update()
@@ -207,9 +208,7 @@ public class Hero : MonoBehaviour
             dead();
         }
 
-		// This runs every fixed step, so while isBoom is true a new resume coroutine starts each
-		// tick. CarBoom guards each wheel and the body with their own checks, so repeats add no
-		// second rigidbody or explosion.
+		// This runs every fixed step; while isBoom is true the resume coroutine starts only once.
 		ResumeTime ();
     }
     Vector3 directFly;
@@ -472,8 +471,9 @@ public class Hero : MonoBehaviour
     }
 
 	public void ResumeTime(){
-        if (isBoom)
+        if (isBoom && !tweenTimeScale)
         {
+            tweenTimeScale = true;
             StartCoroutine(WaitAndResumeTimeScale(1.5f));
         }
 		
@@ -562,6 +562,7 @@ public class Hero : MonoBehaviour
 		
 		isBoom = false;
         bodyBoom = false;
+        tweenTimeScale = false;
 
         CameraFoll.moveDis = 0;
         totalMoveDis = curSplineDis = 0;
@@ -875,8 +876,8 @@ public class Hero : MonoBehaviour
     }
 
     /// <summary>
-    /// The lane change uses hysteresis: leaving the centre needs an offset past 0.5, returning
-    /// needs one back inside 1.7. The car therefore does not flicker between lanes near a boundary.
+    /// The lane change uses hysteresis: leaving the centre needs an offset past 1.7, returning
+    /// needs one back inside 0.5. The car therefore does not flicker between lanes near a boundary.
     /// Lanes sit 2.67 apart.
     /// </summary>
     public void checkSide()
@@ -885,13 +886,13 @@ public class Hero : MonoBehaviour
         int tmpidx = roadIdx;
         if (roadIdx == 0)
         {
-            if (tmpx < -0.5f)
+            if (tmpx < -1.7f)
             {
                 roadIdx = -1;
                 Game.instance.shakeCamera(new Vector2(.1f,.1f));
             }
 
-            else if (tmpx > 0.5f)
+            else if (tmpx > 1.7f)
             {
                 roadIdx = 1;
                 Game.instance.shakeCamera(new Vector2(.1f, .1f));
@@ -899,7 +900,7 @@ public class Hero : MonoBehaviour
         }
         else if (roadIdx == -1)
         {
-            if (tmpx > -1.7f)
+            if (tmpx > -0.5f)
             {
                 roadIdx = 0;
                 Game.instance.shakeCamera(new Vector2(.1f, .1f));
@@ -907,7 +908,7 @@ public class Hero : MonoBehaviour
         }
         else if (roadIdx == 1)
         {
-            if (tmpx < 1.7f)
+            if (tmpx < 0.5f)
             {
                 roadIdx = 0;
                 Game.instance.shakeCamera(new Vector2(.1f, .1f));
@@ -1262,9 +1263,9 @@ public class Hero : MonoBehaviour
     public void hideGuide()
     {
         guidePausing = false;
-        // Leaving the guide restores the spline-based starting speed.
+        // Leaving the guide restores the run's starting speed.
         guidePauseTime = 10f;
-        setMoveSpeed(initSpeed);
+        setMoveSpeed(velocity);
         GuideItem.curGuideType = GuideItem.GuideType.None;
     }
 

@@ -128,10 +128,10 @@ public class Main : BaseUI
     // Update is called once per frame
     void Update()
     {
+        // Back closes the screen on top; on the menu itself it asks to quit.
         if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Home))
         {    
-            UnityFacade.instance().showInterstitial();
-            UnityFacade.instance().quit();
+            BaseUI.OnBackCommand();
         }
     }
 

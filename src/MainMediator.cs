@@ -62,6 +62,7 @@ public class MainMediator : Mediator
 				show("Popup/Shop");
 				break;
 			case Notifications.SHOW_EXIT:
+				UnityFacade.instance().showInterstitial();
 				UnityFacade.instance().quit();
 				break;
 			case Notifications.LOAD_GAME:

@@ -91,7 +91,7 @@ public sealed class PlayerData {
     /// </summary>
     public static void updateBuyedCar(int carid) {
         BuyedCar[carid] = 1;
-        for (int i = 0; i < 6; i++) {
+        for (int i = 0; i < BuyedCar.Length; i++) {
             PlayerPrefs.SetInt(GAME_BUYEDCAR+i, BuyedCar[i]);
         }
 
@@ -110,7 +110,7 @@ public sealed class PlayerData {
         Coin = PlayerPrefs.GetInt(GAME_GOLD, 0);
         Diamond = PlayerPrefs.GetInt(GAME_DIAMOND, 0);
         BestScore = PlayerPrefs.GetInt(BEST_SCORE, 0);
-        for (int i = 0; i < 6; i++) {
+        for (int i = 0; i < BuyedCar.Length; i++) {
             BuyedCar[i] = PlayerPrefs.GetInt(GAME_BUYEDCAR + i);
         }
         // Car 0 is always owned, so a zero here means no car data was saved yet, and the defaults

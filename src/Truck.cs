@@ -224,11 +224,18 @@ public class Truck : MonoBehaviour
 					});
 				});
 				// 2.67 is the lane width used for the body's x offset. DropCan resumes only after
-				// this tween completes, and the lane index is updated at the same moment.
+				// this tween completes, and the lane index is updated at the same moment; a truck
+				// that was reset meanwhile goes back to the middle lane and stays as it is.
 				GoKitLite.instance.localPositionTo(body, changeRoadTime, new Vector3(2.67f * road, 0, 0), 0, GoKitLiteEasing.Linear.EaseNone, false).setCompletionHandler((transform) =>
 				{
+					if (TruckState == State.Wait)
+					{
+						body.localPosition = new Vector3(0, 0, body.localPosition.z);
+						return;
+					}
 					roadIndex = road;
-					SetState(State.DropCan);
+					if (TruckState == State.ChangeRoad)
+						SetState(State.DropCan);
 				});
 				break;
 			}
@@ -523,6 +530,7 @@ public class Truck : MonoBehaviour
 		offsetDisZ = 0;
 		
 		Vector3 position = body.localPosition;
+		position.x = 0;
 		position.z = 0;
 		body.localPosition = position;
 

@@ -113,6 +113,11 @@ public class MenuTests : Play
 		BaseUI.OnBackCommand();
 		Assert.True(EngineHost.QuitRequested);
 		Launch();
+		// Escape is back: it closes the screen on top, and on the menu it quits.
+		Run("tap MainSettingBtn", "down Escape", "up Escape");
+		Assert.Null(Label("Title"));
+		Assert.Equal("00", Label("CoinsNum"));
+		Assert.False(EngineHost.QuitRequested);
 		Run("down Escape");
 		Assert.True(EngineHost.QuitRequested);
 	}
@@ -175,16 +180,17 @@ public class MenuTests : Play
 		PlayerData.UpdateIsMissionInit(true);
 		PlayerData.UpdateMissions(2, 1, 7);
 		PlayerData.updateBuyedCar(4);
+		PlayerData.updateBuyedCar(6);
 		PlayerData.Save();
 		Launch();
 		Assert.Equal("1,234", Label("CoinsNum"));
 		Assert.Equal("4,321", Label("BestScore"));
-		Assert.Equal(new object[] { 1234, 7, 4321, 3, 4, 5, true, 2, 3, true, 100, 3, false, false, false, true, 7, 1, 1 },
+		Assert.Equal(new object[] { 1234, 7, 4321, 3, 4, 5, true, 2, 3, true, 100, 3, false, false, false, true, 7, 1, 1, 1 },
 			new object[] { PlayerData.Coin, PlayerData.Diamond, PlayerData.BestScore, PlayerData.SpiderWeb, PlayerData.MagNet,
 				PlayerData.Blood, PlayerData.isDoubleReward, PlayerData.LastSpiderManID, PlayerData.UpgradeLevel[2],
 				PlayerData.isSpiderManUnlock[2], PlayerData.last_day_of_year, PlayerData.dailyRewardLevel, PlayerData.showGuide,
 				PlayerData.showUpgrade, PlayerData.buyThankfulGift, PlayerData.isMissionInit, PlayerData.DailyMissions[2, 1],
-				PlayerData.BuyedCar[4], PlayerData.BuyedCar[0] });
+				PlayerData.BuyedCar[4], PlayerData.BuyedCar[0], PlayerData.BuyedCar[6] });
 		Assert.Equal(0.5f, PlayerData.musicVolume);
 		Assert.Equal(0.25f, PlayerData.soundVolume);
 		Assert.True(PlayerData.isSoundOn);
@@ -295,8 +301,10 @@ public class MenuTests : Play
 		Assert.Equal(-0.3f, vcl.steer, 4);
 		Run("up A");
 		Assert.Equal(0f, vcl.steer);
-		Run("down D");
+		Run("down S");
 		Assert.Equal(0.09f, vcl.accel, 4);
+		Run("up S", "down D");
+		Assert.Equal(0.1f, vcl.accel, 4);
 		Assert.Equal(0.1f, vcl.steer, 4);
 
 		UICamera cam = Find("Camera").GetComponent<UICamera>();

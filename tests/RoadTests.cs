@@ -110,6 +110,15 @@ public class RoadTests : RunPlay
 		g.createNextScene(Chain[0]);
 		Assert.Equal("Fork", Chain[1].name);
 		Assert.Equal(2, g.curLevel);
+
+		// Back in an area it has been in, its level change comes again.
+		g.citySpecialScene.config = new[] { g.citySpecialScene.config[2] };
+		g.elecSpecialScene.config = g.roofSpecialScene.config;
+		Next(0);
+		Next(0);
+		Assert.Equal(0, g.curLevel);
+		Next(690);
+		Assert.Equal(1, g.curLevel);
 	}
 
 	[Fact]
@@ -147,6 +156,7 @@ public class RoadTests : RunPlay
 		Assert.Equal(GuideItem.GuideType.None, GuideItem.curGuideType);
 		Assert.False(PlayerData.showGuide);
 		Assert.Equal(0, PlayerPrefs.GetInt("show_guide", 1));
+		Assert.InRange(Speed, Hero.velocity, Hero.velocity + 0.2f);
 	}
 
 	[Fact]
@@ -194,6 +204,11 @@ public class RoadTests : RunPlay
 		Assert.True(road.gameObject.activeSelf);
 		Assert.InRange(H.trans.position.z, 50, 98);
 		Assert.Equal(new Vector3(0, 0, 35), truck.transform.localPosition);
+		// A lane change still under way neither brings it back nor keeps it off the middle lane.
+		Run("wait 30");
+		Assert.Equal(Truck.State.Wait, truck.TruckState);
+		Assert.Equal(Vector3.zero, truck.body.localPosition);
+		Assert.Equal(5000, Hero.toolScore);
 		Game.instance.recycleScene(road);
 		Assert.DoesNotContain(EngineHost.SceneObjects(), o => o.GetComponent<Can>() != null);
 	}

@@ -104,8 +104,16 @@ public class RunTests : RunPlay
 		Run("wait 40");
 		Assert.NotEqual("00", Label("ScoreNum"));
 		Assert.NotEqual("00", Label("CoinNum"));
-		Game.instance.restart();
+		// A run that went into another area starts again in the first, with its schedule ahead.
+		Game g = Game.instance;
+		g.curLevel = 2;
+		Set(g, "totalSceneDis", 3000f);
+		g.citySpecialScene.config[0].refreshed = true;
+		g.restart();
 		AtStart(15);
+		Assert.Equal(0, g.curLevel);
+		Assert.Equal(2 * Scenes.SegmentLength, Get(g, "totalSceneDis"));
+		Assert.False(g.citySpecialScene.config[0].refreshed);
 	}
 
 	[Fact]
@@ -298,6 +306,9 @@ public class RunTests : RunPlay
 		Run("wait 40");
 		Assert.True(H.transform.Find("Explode").gameObject.activeSelf);
 		Assert.Equal(1, Time.timeScale);
+		// One slow motion resume, not a new one every step while the car lies there.
+		Type engine = typeof(EngineHost).Assembly.GetType("UnityEngine.Engine");
+		Assert.DoesNotContain(((System.Collections.IEnumerable)PrivateField.Get(engine, "coroutines")).Cast<object>(), c => PrivateField.Get(c, "owner") == H);
 	}
 
 	[Fact]
@@ -369,8 +380,8 @@ public class RunTests : RunPlay
 	public void LaneChangesWithHysteresis()
 	{
 		Hero h = Begin();
-		float[] x = { 0.5f, 0.6f, 1.7f, 1.6f, -0.5f, -0.6f, -1.7f, -1.6f };
-		int[] lane = { 0, 1, 1, 0, 0, -1, -1, 0 };
+		float[] x = { 1.7f, 1.8f, 0.6f, 0.6f, 0.4f, -1.7f, -1.8f, -0.6f, -0.6f, -0.4f };
+		int[] lane = { 0, 1, 1, 1, 0, 0, -1, -1, -1, 0 };
 		for (int i = 0; i < x.Length; i++)
 		{
 			h.body.localPosition = new Vector3(x[i], 0, 0);
