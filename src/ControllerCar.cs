@@ -14,7 +14,7 @@ public class ControllerCar : MonoBehaviour
 
     }
 
-    void Awoke() {
+    void Awake() {
     }
 
     void Update ()

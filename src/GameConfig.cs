@@ -8,7 +8,7 @@ public sealed class GameConfig
 	/// <summary>
 	/// Screen x offsets for up to four item timers, each 170 apart: 0, 170, 340, 510.
 	/// </summary>
-	public static readonly int[] ITEM_LAST_TIME_POSOTION_X = {
+	public static readonly int[] ITEM_LAST_TIME_POSITION_X = {
 		0, ITEM_LAST_TIME_DISTANCE_X, ITEM_LAST_TIME_DISTANCE_X * 2, ITEM_LAST_TIME_DISTANCE_X * 3
 	};
 	

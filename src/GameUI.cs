@@ -130,7 +130,7 @@ public class GameUI :BaseUI
     private bool isPowerFull = false;
 
 
-	private Transform titalLabel;
+	private Transform titleLabel;
 	private Transform nearMissLabel;
 	private Transform gameOverLabel;
 	private Transform takeDownLabel;
@@ -171,10 +171,10 @@ public class GameUI :BaseUI
         trans = transform;
         
         //-----Init Tital-----
-        titalLabel = trans.Find("Tital");
-        nearMissLabel = titalLabel.Find("Miss");
-		gameOverLabel = titalLabel.Find("GameOver");
-		takeDownLabel = titalLabel.Find("TakeDown");
+        titleLabel = trans.Find("Tital");
+        nearMissLabel = titleLabel.Find("Miss");
+		gameOverLabel = titleLabel.Find("GameOver");
+		takeDownLabel = titleLabel.Find("TakeDown");
         nearMissLabel.gameObject.SetActive(false);
         gameOverLabel.gameObject.SetActive(false);
 		takeDownLabel.gameObject.SetActive(false);
@@ -631,7 +631,7 @@ public class GameUI :BaseUI
 		FlyTimeList.gameObject.SetActive(true);
 		// The slot is taken from the list count before adding, so the new bar lands after the bars
 		// already visible.
-		FlyTimeList.localPosition = new Vector3(GameConfig.ITEM_LAST_TIME_POSOTION_X[_instance.ItemLastTimeList.Count],FlyTimeList.localPosition.y,FlyTimeList.localPosition.z);
+		FlyTimeList.localPosition = new Vector3(GameConfig.ITEM_LAST_TIME_POSITION_X[_instance.ItemLastTimeList.Count],FlyTimeList.localPosition.y,FlyTimeList.localPosition.z);
 		_instance.ItemLastTimeList.Add(FlyTimeList);
     }
 
@@ -654,7 +654,7 @@ public class GameUI :BaseUI
     {
         for (int i = 0; i < ItemLastTimeList.Count; i++)
         {
-			ItemLastTimeList[i].localPosition = new Vector3(GameConfig.ITEM_LAST_TIME_POSOTION_X[i],ItemLastTimeList[i].localPosition.y,ItemLastTimeList[i].localPosition.z);
+			ItemLastTimeList[i].localPosition = new Vector3(GameConfig.ITEM_LAST_TIME_POSITION_X[i],ItemLastTimeList[i].localPosition.y,ItemLastTimeList[i].localPosition.z);
         }
     }
 

@@ -654,8 +654,8 @@ public class Hero : MonoBehaviour
             if (trans.position.x <= Global.SIDEDIS[1])
             {
                 HideLeftStone();
-                Quaternion bodyDirl = Quaternion.Euler(0, 15, 0);
-                trans.rotation = Quaternion.Lerp(trans.rotation, bodyDirl, Time.deltaTime * 5);
+                Quaternion bodyDirr = Quaternion.Euler(0, 15, 0);
+                trans.rotation = Quaternion.Lerp(trans.rotation, bodyDirr, Time.deltaTime * 5);
                 trans.position += new Vector3(Global.MOVEDIS[0], 0, 0) * Time.deltaTime * 5;
             }
             else

@@ -147,7 +147,7 @@ public class Item : MonoBehaviour
             // they cost nothing per frame.
             if (useSplineMove || useDirectMove || rotateObj != null || 
                 carWheels != null || anim != null)
-                curScene.addObstalce(this);		
+                curScene.addObstacle(this);		
             else
 			    curScene.removeObstacle(this);
         }
@@ -337,7 +337,7 @@ public class Item : MonoBehaviour
 	        trans.localEulerAngles = originAngle;
 	        trans.localScale = originScale;
             if(curScene != null)
-	            curScene.addObstalce(this);
+	            curScene.addObstacle(this);
             // Debris pieces are restored in the same index order used when they were captured in
             // Awake.
             if(crashedObjs != null)
@@ -821,7 +821,7 @@ public class Item : MonoBehaviour
         if(curScene != null)
         {
             // Registered again so updateState keeps moving the thrown item.
-            curScene.addObstalce(this);
+            curScene.addObstacle(this);
         }
     }
 
@@ -896,7 +896,7 @@ public class Item : MonoBehaviour
         }
         if(curScene != null)
         {
-            curScene.addObstalce(this);
+            curScene.addObstacle(this);
         }
     }
 

@@ -15,7 +15,7 @@ public sealed class PlayerData {
     private const string ITEM_BLOOD = "item_blood";
     private const string DOUBLE_REWARD = "double_reward";
     private const string SPIDERMAN_LOCKED = "spiderman_locked";
-    private const string UPGRAD_LEVEL = "upgrade_level";
+    private const string UPGRADE_LEVEL = "upgrade_level";
     private const string IS_SOUND_ON = "is_sound_on";
     private const string IS_MUSIC_ON = "is_music_on";
     private const string MUSIC_VOLUME = "music_volume";
@@ -126,7 +126,7 @@ public sealed class PlayerData {
         LastSpiderManID = PlayerPrefs.GetInt(LAST_SPIDERMAN_ID, 0);
 
         for (int i = 0; i < 5; i++) {
-            UpgradeLevel[i] = PlayerPrefs.GetInt(UPGRAD_LEVEL + i, 0);
+            UpgradeLevel[i] = PlayerPrefs.GetInt(UPGRADE_LEVEL + i, 0);
             isSpiderManUnlock[i] = PlayerPrefs.GetInt(SPIDERMAN_LOCKED + i, 0) == 1;
         }
 
@@ -219,16 +219,16 @@ public sealed class PlayerData {
     /// <summary>
     /// A locked character id is ignored, so the stored last choice stays an unlocked one.
     /// </summary>
-    public static void updateLastSpiderManID(int lasetspidermanid) {
-        if (isSpiderManUnlock[lasetspidermanid]) {
-            LastSpiderManID = lasetspidermanid;
-            PlayerPrefs.SetInt(LAST_SPIDERMAN_ID, lasetspidermanid);
+    public static void updateLastSpiderManID(int lastspidermanid) {
+        if (isSpiderManUnlock[lastspidermanid]) {
+            LastSpiderManID = lastspidermanid;
+            PlayerPrefs.SetInt(LAST_SPIDERMAN_ID, lastspidermanid);
         }
     }
 
     public static void updateUpgradeLevel(int spidermanid, int level) {
         UpgradeLevel[spidermanid] = level;
-        PlayerPrefs.SetInt(UPGRAD_LEVEL + spidermanid, level);
+        PlayerPrefs.SetInt(UPGRADE_LEVEL + spidermanid, level);
     }
 
     public static void updateIsSoundOn(bool issoundon) {

@@ -164,7 +164,7 @@ public class Scene : MonoBehaviour
 			tool.changeScene(this, false);
 			tool.transform.position = toolPos[idx].position;
 			generatedTools.Add(tool);
-			addObstalce(tool);
+			addObstacle(tool);
 			Game.canGenerateTool = false;
 		}
 	}
@@ -237,7 +237,7 @@ public class Scene : MonoBehaviour
 			removedObstacles.Add(item);
 	}
 
-	public void addObstalce(Item item)
+	public void addObstacle(Item item)
 	{
 		removedObstacles.Remove(item);
 		if (!obstacles.Contains(item))

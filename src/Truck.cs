@@ -46,7 +46,7 @@ public class Truck : MonoBehaviour
 	private float offsetDisZ = 0;
 	private float offsetTarget = 0;
 
-	private float distenceToSpiderMan;
+	private float distanceToSpiderMan;
 
 	private Vector3 startPos;
 	private Vector3 lastDropCanPos;
@@ -165,7 +165,7 @@ public class Truck : MonoBehaviour
 			}
 			case State.Wait:
 			{
-				distenceToSpiderMan = activeDis;
+				distanceToSpiderMan = activeDis;
 				break;
 			}
 			case State.Appear:
@@ -327,13 +327,13 @@ public class Truck : MonoBehaviour
 		Vector3 position = trans.position;
 		// Distance ahead grows from activeDis until it reaches attackDis, and then dropping
 		// starts.
-		distenceToSpiderMan += activeSpeed * Time.deltaTime;
+		distanceToSpiderMan += activeSpeed * Time.deltaTime;
 		
-		position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distenceToSpiderMan;
+		position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distanceToSpiderMan;
 		position.y = 0;
 		trans.position = position;
 		
-		if (distenceToSpiderMan >= attackDis)
+		if (distanceToSpiderMan >= attackDis)
 		{
 			SetState(State.DropCan);
 		}
@@ -478,13 +478,13 @@ public class Truck : MonoBehaviour
 	private void DoDriveAway()
 	{
 		Vector3 position = trans.position;
-		distenceToSpiderMan += driveAwaySpeed * Time.deltaTime;
+		distanceToSpiderMan += driveAwaySpeed * Time.deltaTime;
 		
-		position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distenceToSpiderMan;
+		position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distanceToSpiderMan;
 		position.y = 0;
 		trans.position = position;
 
-		if (distenceToSpiderMan >= hideDis)
+		if (distanceToSpiderMan >= hideDis)
 		{
 			Reset();
 		}

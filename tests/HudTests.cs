@@ -143,7 +143,7 @@ public class HudTests : Play
 		sway.fillAmount = 0;
 		ui.DoSway();
 		Assert.True(Shown("FlyTimeList"));
-		Assert.Equal(GameConfig.ITEM_LAST_TIME_POSOTION_X[0], Find("FlyTimeList").transform.localPosition.x);
+		Assert.Equal(GameConfig.ITEM_LAST_TIME_POSITION_X[0], Find("FlyTimeList").transform.localPosition.x);
 		Assert.Equal(1f, sway.fillAmount);
 		ui.UpdateSway(0.4f);
 		Assert.Equal(0.4f, sway.fillAmount);
