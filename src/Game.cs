@@ -226,11 +226,9 @@ public class Game : MonoBehaviour
 			releaseScenes(true);
 		}
 				
-		Scene scene = null;
-		
 		// The first segment is a random start scene at the origin; each following one is placed at
 		// the end node of the one before and turned to the spline's heading at its end.
-		scene = curScenes[0] = getScene(startScenes[UnityEngine.Random.Range(0, startScenes.Length)]);
+		Scene scene = curScenes[0] = getScene(startScenes[UnityEngine.Random.Range(0, startScenes.Length)]);
 		Transform trans = scene.transform;
 		trans.position = Vector3.zero;
 		trans.eulerAngles = Vector3.zero;
@@ -325,7 +323,6 @@ public class Game : MonoBehaviour
 		{		
 			unRefreshSpecial.Clear();
 			
-			float minBossDis = 0;
 			string vacSceneName = null;	
 			SpecialScene special = null;
 			SpecialScene.SceneConfig sceneConfig = null;
@@ -432,9 +429,6 @@ public class Game : MonoBehaviour
 			return ;
 		}
 			
-		Scene curScene = null;
-		
-		
 		// A pick that matches the current segment's name is thrown away and the choice is made
 		// again, so the same prefab never runs twice in a row; this recursion ends only once a
 		// different name is drawn. A level change this pick came with still happens.
@@ -447,7 +441,7 @@ public class Game : MonoBehaviour
 		}
 			
 		recycleScene(scene);	
-		curScene = getScene(nextSceneName);
+		Scene curScene = getScene(nextSceneName);
 		
 		// Boss segments add their length in getScene and take it back here, so boss sections never
 		// move the distance-based schedule forward.
@@ -575,8 +569,7 @@ public class Game : MonoBehaviour
 	{
 		if (policeCar.Count < 1)
 		{
-			Item item = null;
-			item = Game.instance.getItem("PoliceCar");
+			Item item = Game.instance.getItem("PoliceCar");
 			if(!policeCar.Contains(item))
 			{
 				policeCar.Add(item);
@@ -587,8 +580,7 @@ public class Game : MonoBehaviour
 		{
 			for (int i = policeCar.Count -1; i>=0; --i)
 			{
-				Transform itemTrans = null;
-				itemTrans = policeCar[i].transform;
+				Transform itemTrans = policeCar[i].transform;
 				// Chasers appear 4 units to the side of the hero opposite its x position, so they
 				// start on the other lane; the boss also starts 5 units above.
 				if (Game.instance.hero.transform.position.x > 0f)
@@ -609,8 +601,7 @@ public class Game : MonoBehaviour
 	{
 		if(bossPlane.Count<1)
 		{
-			Item item = null;
-			item = Game.instance.getItem("Boss");
+			Item item = Game.instance.getItem("Boss");
 			if(!bossPlane.Contains(item))
 			{
 				bossPlane.Add(item);
@@ -620,8 +611,7 @@ public class Game : MonoBehaviour
 		{
 			for (int i = bossPlane.Count -1; i>=0; --i)
 			{
-				Transform itemTrans = null;
-				itemTrans = bossPlane[i].transform;
+				Transform itemTrans = bossPlane[i].transform;
 				if (Game.instance.hero.transform.position.x >= 0)
 				{
 					itemTrans.position = (Game.instance.hero.transform.position + new Vector3(-4,5,0));

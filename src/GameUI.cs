@@ -313,8 +313,7 @@ public class GameUI :BaseUI
                     if (i == countdownLastTime)
                     {
                         PauseNumList[i].gameObject.SetActive(true);
-                        Vector3 pos = PauseNumList[i].localScale;
-                        pos = new Vector3(1.5f, 1.5f, 1.5f);
+                        Vector3 pos = new Vector3(1.5f, 1.5f, 1.5f);
                         PauseNumList[i].localScale = pos;
                         // Each digit starts at 1.5 scale and shrinks back to 1 over half a second.
                         GoKitLite.instance.scaleTo(PauseNumList[i], .5f, pos / 1.5f);

@@ -218,8 +218,6 @@ public class Hero : MonoBehaviour
         // Only the first contact point is read; the other collider's name and tag decide the whole
         // outcome.
         ContactPoint contact = collision.contacts[0];
-        //碰撞的点
-        Vector3 collisionPoint = contact.point;
         // A collider named "Collider" is ignored entirely, before any boom, nitro or shield
         // handling.
         if (contact.otherCollider.name == "Collider")
@@ -269,49 +267,45 @@ public class Hero : MonoBehaviour
                     go.GetComponent<BoxCollider>().isTrigger = true;
                 }
                 
-                Item item = null;
-                if (item == null)
+                if (contact.otherCollider.name == "Bounce")
                 {
-                    if (contact.otherCollider.name == "Bounce")
+                    ImpactNum++;
+                    // A police car and a boss may only be added on every third impact; on
+                    // other impacts both requests are cleared. For example impacts 1 and 2
+                    // clear them, impact 3 leaves them as they are.
+                    if (ImpactNum % 3 != 0)
                     {
-                        ImpactNum++;
-                        // A police car and a boss may only be added on every third impact; on
-                        // other impacts both requests are cleared. For example impacts 1 and 2
-                        // clear them, impact 3 leaves them as they are.
-                        if (ImpactNum % 3 != 0)
-                        {
-                            Game.instance.addPoliceCar = false;
-                            Game.instance.addBoss = false;
-                        }
-
-                        // directFly keeps its previous value when the car is not steering, so a
-                        // "Bounce" hit while going straight reuses the last throw direction.
-                        if (curDirect == DirectInput.Left)
-                        {
-                            directFly = new Vector3(1f, 0, -1f);
-                        }
-                        else if (curDirect == DirectInput.Right)
-                        {
-                            directFly = new Vector3(-1f, 0, -1f);
-                        }
-                    }
-                    else
-                    {
-                        // Any part other than "Bounce" is thrown straight back along -z, three
-                        // times harder than a side bounce.
-                        directFly = new Vector3(0f, 0, -3f);
+                        Game.instance.addPoliceCar = false;
+                        Game.instance.addBoss = false;
                     }
 
-                    if (PlayerData.isSoundOn)
+                    // directFly keeps its previous value when the car is not steering, so a
+                    // "Bounce" hit while going straight reuses the last throw direction.
+                    if (curDirect == DirectInput.Left)
                     {
-                        AudioPlayer.instance.playSound(10);
+                        directFly = new Vector3(1f, 0, -1f);
                     }
-                    // This assumes every object under an "OBS" parent carries an Item on that
-                    // parent.
-                    item = go.transform.parent.GetComponent<Item>();
-                    item.isHitHero = true;
-                    item.throwAway(directFly);
+                    else if (curDirect == DirectInput.Right)
+                    {
+                        directFly = new Vector3(-1f, 0, -1f);
+                    }
                 }
+                else
+                {
+                    // Any part other than "Bounce" is thrown straight back along -z, three
+                    // times harder than a side bounce.
+                    directFly = new Vector3(0f, 0, -3f);
+                }
+
+                if (PlayerData.isSoundOn)
+                {
+                    AudioPlayer.instance.playSound(10);
+                }
+                // This assumes every object under an "OBS" parent carries an Item on that
+                // parent.
+                Item item = go.transform.parent.GetComponent<Item>();
+                item.isHitHero = true;
+                item.throwAway(directFly);
             }
 		}
 		//无保护，直接撞死
@@ -323,34 +317,30 @@ public class Hero : MonoBehaviour
                 if (go.transform.parent != null && go.transform.parent.tag == "OBS")
                 {
                     go.GetComponent<BoxCollider>().isTrigger = true;
-                    Item item = null;
-                    if (item == null)
+                    // This branch is only reached for colliders named "Die", so the "Bounce"
+                    // test here never succeeds and the throw is always straight back.
+                    if (contact.otherCollider.name == "Bounce")
                     {
-                        // This branch is only reached for colliders named "Die", so the "Bounce"
-                        // test here never succeeds and the throw is always straight back.
-                        if (contact.otherCollider.name == "Bounce")
+                        if (curDirect == DirectInput.Left)
                         {
-                            if (curDirect == DirectInput.Left)
-                            {
-                                directFly = new Vector3(1f, 0, -1f);
-                            }
-                            else if (curDirect == DirectInput.Right)
-                            {
-                                directFly = new Vector3(-1f, 0, -1f);
-                            }
+                            directFly = new Vector3(1f, 0, -1f);
                         }
-                        else
+                        else if (curDirect == DirectInput.Right)
                         {
-                            directFly = new Vector3(0f, 0, -3f);
+                            directFly = new Vector3(-1f, 0, -1f);
                         }
-                        if (PlayerData.isSoundOn)
-                        {
-                            AudioPlayer.instance.playSound(8);
-                        }
-                        item = go.transform.parent.GetComponent<Item>();
-                        item.isHitHero = true;
-                        item.throwAway(directFly);
                     }
+                    else
+                    {
+                        directFly = new Vector3(0f, 0, -3f);
+                    }
+                    if (PlayerData.isSoundOn)
+                    {
+                        AudioPlayer.instance.playSound(8);
+                    }
+                    Item item = go.transform.parent.GetComponent<Item>();
+                    item.isHitHero = true;
+                    item.throwAway(directFly);
                 }
 
                 // Setting the shield time to 0 ends the shield after this single hit.
@@ -387,52 +377,47 @@ public class Hero : MonoBehaviour
         //撞车
         else if (go.transform.parent != null && go.transform.parent.tag == "OBS")
         {
-            Item item = null;
-            if (item == null)
+            Item item = go.transform.parent.GetComponent<Item>();
+            item.isHitHero = true;
+            if (contact.otherCollider.name == "Bounce")
             {
-                item = go.transform.parent.GetComponent<Item>();
-                item.isHitHero = true;
-                if (contact.otherCollider.name == "Bounce")
+                if (curDirect == DirectInput.Left)
                 {
-                    if (curDirect == DirectInput.Left)
-                    {
-                        directFly = new Vector3(1f, 0, -1f);
-                    }
-                    else if (curDirect == DirectInput.Right)
-                    {
-                        directFly = new Vector3(-1f, 0, -1f);
-                    }
+                    directFly = new Vector3(1f, 0, -1f);
                 }
-                else
+                else if (curDirect == DirectInput.Right)
                 {
-                    directFly = new Vector3(0f, 0, -3f);
+                    directFly = new Vector3(-1f, 0, -1f);
                 }
+            }
+            else
+            {
+                directFly = new Vector3(0f, 0, -3f);
+            }
 
-                if (item.type == Item.ItemType.MovingCar || item.type == Item.ItemType.PoliceCar)
+            if (item.type == Item.ItemType.MovingCar || item.type == Item.ItemType.PoliceCar)
+            {
+                Quaternion bodyDirf = Quaternion.Euler(0, 0, 0);
+                // Quaternion.Lerp with a factor of 0.1 times the step rotates only a tiny
+                // fraction toward straight ahead, so this barely changes heading.
+                trans.rotation = Quaternion.Lerp(trans.rotation, bodyDirf, 0.1f * Time.deltaTime);
+                item.throwAway(directFly);
+                BackOriginPos();
+                if (PlayerData.isSoundOn)
                 {
-                    Quaternion bodyDirf = Quaternion.Euler(0, 0, 0);
-                    // Quaternion.Lerp with a factor of 0.1 times the step rotates only a tiny
-                    // fraction toward straight ahead, so this barely changes heading.
-                    trans.rotation = Quaternion.Lerp(trans.rotation, bodyDirf, 0.1f * Time.deltaTime);
-                    item.throwAway(directFly);
-                    BackOriginPos();
-                    if (PlayerData.isSoundOn)
-                    {
-                        AudioPlayer.instance.playSound(8);
-                    }
-                    // A crash grants power only while the car is still alive.
-                    if (!Hero.deading)
-                    {
-                        isAddPower = true;
-                    }
-                    ImpactNum++;
-                    if (ImpactNum % 3 != 0)
-                    {
-                        Game.instance.addPoliceCar = false;
-                        Game.instance.addBoss = false;
-                    }
+                    AudioPlayer.instance.playSound(8);
                 }
-
+                // A crash grants power only while the car is still alive.
+                if (!Hero.deading)
+                {
+                    isAddPower = true;
+                }
+                ImpactNum++;
+                if (ImpactNum % 3 != 0)
+                {
+                    Game.instance.addPoliceCar = false;
+                    Game.instance.addBoss = false;
+                }
             }
         }
     }
@@ -712,11 +697,7 @@ public class Hero : MonoBehaviour
             GameObject go = hit.collider.gameObject.transform.parent.gameObject;
             if (go.tag == "OBS")
             {
-                Item item = null;
-                if (item == null)
-                {
-                    item = go.GetComponent<Item>();                    
-                }
+                Item item = go.GetComponent<Item>();
             } 
         }
     }
@@ -731,11 +712,7 @@ public class Hero : MonoBehaviour
             GameObject go = hit.collider.gameObject.transform.parent.gameObject;
             if (go.tag == "OBS")
             {
-                Item item = null;
-                if (item == null)
-                {
-                    item = go.GetComponent<Item>();
-                }
+                Item item = go.GetComponent<Item>();
             }   
         }
     }
@@ -883,7 +860,6 @@ public class Hero : MonoBehaviour
     public void checkSide()
     {
         float tmpx = body.localPosition.x;
-        int tmpidx = roadIdx;
         if (roadIdx == 0)
         {
             if (tmpx < -1.7f)
@@ -923,12 +899,10 @@ public class Hero : MonoBehaviour
         curScene = curScene.nextScene;
         curSpline = curScene.spline;
         curSplineLen = curSpline.Length;
-        Vector3 tempY, tempVec;
-        tempY = curSpline.GetPositionOnSpline(0f);
-        curSceneY = tempY.y;
+        curSceneY = curSpline.GetPositionOnSpline(0f).y;
         rigid.useGravity = true;
         upCollider.enabled = true;
-        tempVec = trans.position;
+        Vector3 tempVec = trans.position;
         tempVec.y = curSceneY;
         trans.position = tempVec;
         // Speed is scaled to the spline length; for example a 210-unit spline gives 21 / 210 =
@@ -950,9 +924,7 @@ public class Hero : MonoBehaviour
 
     public int ImpactCar()
     {
-        int tempidx = 0;
-        tempidx += ImpactNum * 500;
-        return tempidx;
+        return ImpactNum * 500;
     }
 
     public void startSway()
@@ -1238,7 +1210,7 @@ public class Hero : MonoBehaviour
         magnet.gameObject.SetActive(true);
         Prime31.GoKitLite.GoKitLite.instance.scaleTo(magnet, .7f, new Vector3(0.8f, 0.8f, 0.8f), 0, null,false).setCompletionHandler(c => {
             magnet.gameObject.SetActive(false); 
-            if(magnetStarted&&magnetStarted)ShowMagnet();
+            if(magnetStarted)ShowMagnet();
         });
     }
 
@@ -1250,7 +1222,7 @@ public class Hero : MonoBehaviour
         Prime31.GoKitLite.GoKitLite.instance.scaleTo(nitro, .7f, new Vector3(1f, 1f, 1f), 0, null, false).setCompletionHandler(c =>
         {
             nitro.gameObject.SetActive(false);
-            if (nitroStarted && nitroStarted) ShowNitro();
+            if (nitroStarted) ShowNitro();
         });
     }
 

@@ -120,10 +120,9 @@ public class Item : MonoBehaviour
             {
                 crashedObjPos = new Vector3[crashedObjs.Length];
                 crashedObjAngle = new Vector3[crashedObjs.Length];
-                Transform obj = null;
                 for(int i = crashedObjs.Length - 1; i >= 0; --i)
                 {
-                    obj = crashedObjs[i];
+                    Transform obj = crashedObjs[i];
                     crashedObjPos[i] = obj.localPosition;
                     crashedObjAngle[i] = obj.localEulerAngles;
                 }
@@ -342,10 +341,9 @@ public class Item : MonoBehaviour
             // Awake.
             if(crashedObjs != null)
             {
-                Transform obj = null;
                 for(int i = crashedObjs.Length - 1; i >= 0; --i)
                 {
-                    obj = crashedObjs[i];
+                    Transform obj = crashedObjs[i];
                     obj.localEulerAngles = crashedObjAngle[i];
                     obj.localPosition = crashedObjPos[i];
                 }
@@ -503,7 +501,6 @@ public class Item : MonoBehaviour
                     // moving once inside startMoveDistance.
                     if ((heroPos - itemPos).sqrMagnitude > 50 * 50)
                         break;
-                    float distance = (heroPos - itemPos).sqrMagnitude;
                     if (startMove)
                     {
                         checkMove(deltaTime);
@@ -711,7 +708,7 @@ public class Item : MonoBehaviour
                     {
                         if(trans.position.z > Game.instance.hero.trans.position.z && boom == null)
                         {
-                            boom = (GameObject)(Instantiate(Resources.Load("Props/Boom")));
+                            boom = (GameObject)Instantiate(Resources.Load("Props/Boom"));
                             boom.transform.position = trans.position;
                         }
                     }

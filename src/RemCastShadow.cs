@@ -26,8 +26,7 @@ public class RemCastShadow : MonoBehaviour
     /// </summary>
     public static void removeCastShadow(Transform trans)
     {
-        Renderer render = null;
-        render = trans.GetComponent<Renderer>();
+        Renderer render = trans.GetComponent<Renderer>();
         if (render != null)
         {
             render.castShadows = false;

@@ -71,66 +71,55 @@ public class Scene : MonoBehaviour
 	/// </summary>
 	public void reset()
 	{
-		int i = 0;
-
 		//recycle tools
 		if (generatedTools.Count > 0)
 		{
-			i = generatedTools.Count - 1;
 			// Walks backwards because removeItem changes generatedTools while the loop runs.
-			for (; i >= 0; --i)
+			for (int i = generatedTools.Count - 1; i >= 0; --i)
 			{
 				removeItem(generatedTools[i], true);
 			}
 			generatedTools.Clear();
 		}
 
-		i = sceneFlags.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = sceneFlags.Count - 1; i >= 0; --i)
 		{
 			sceneFlags[i].reset();
 		}
 
-		i = obstacles.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = obstacles.Count - 1; i >= 0; --i)
 		{
 			obstacles[i].reset();
 		}
 
 		// Removed obstacles are reset as well, so items taken off the track come back on reuse.
-		i = removedObstacles.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = removedObstacles.Count - 1; i >= 0; --i)
 		{
 			removedObstacles[i].reset();
 		}
 
-		i = objGenerater.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = objGenerater.Count - 1; i >= 0; --i)
 		{
 			objGenerater[i].reset();
 		}
 
-		i = bombTriggers.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = bombTriggers.Count - 1; i >= 0; --i)
 		{
 			bombTriggers[i].Reset();
 		}
 
-		i = bombs.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = bombs.Count - 1; i >= 0; --i)
 		{
 			bombs[i].Reset();
 		}
 
-		i = guideItems.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = guideItems.Count - 1; i >= 0; --i)
 		{
 			guideItems[i].reset();
 		}
 
 		// 发射器
-		i = lights.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = lights.Count - 1; i >= 0; --i)
 		{
 			lights[i].Reset();
 		}
@@ -138,20 +127,17 @@ public class Scene : MonoBehaviour
 
 	public void updateState()
 	{
-		int i = 0;
-
-		for (i = obstacles.Count - 1; i >= 0; --i)
+		for (int i = obstacles.Count - 1; i >= 0; --i)
 		{
 			obstacles[i].updateState();
 		}
 
-		i = objGenerater.Count - 1;
-		for (; i >= 0; --i)
+		for (int i = objGenerater.Count - 1; i >= 0; --i)
 		{
 			objGenerater[i].updateState();
 		}
 
-		for (i = coins.Count - 1; i >= 0; --i)
+		for (int i = coins.Count - 1; i >= 0; --i)
 		{
 			coins[i].updateState();
 		}
@@ -185,10 +171,9 @@ public class Scene : MonoBehaviour
 	/// </summary>
 	public void recycleCoins()
 	{
-		Item item = null;
 		for (int i = coins.Count - 1; i >= 0; --i)
 		{
-			item = coins[i];
+			Item item = coins[i];
 			if (item != null)
 			{
 				Game.instance.recycleItem(item);

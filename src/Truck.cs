@@ -78,7 +78,7 @@ public class Truck : MonoBehaviour
 
 		SetState(State.Wait);
 
-		(trans.root.GetComponent<Scene>() as Scene).truck = this;
+		trans.root.GetComponent<Scene>().truck = this;
     }
 
     private void Update()
@@ -255,7 +255,6 @@ public class Truck : MonoBehaviour
 
 	private void Move()
 	{
-		Vector3 heroRotate = Game.instance.hero.trans.eulerAngles ;
 		// Locks the truck attackDis ahead of the runner along the runner's facing, flattened to
 		// y=0.
 		trans.position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * attackDis;
@@ -312,7 +311,6 @@ public class Truck : MonoBehaviour
 		}
 		else if (Game.instance.hero != null && Vector3.Distance(trans.position, Game.instance.hero.trans.position) < attackDis)
 		{
-			Vector3 heroRotate = Game.instance.hero.trans.eulerAngles ;
 			// Drifts forward at a third of activeDis per second while the runner is not yet close
 			// enough.
 			trans.position += (Game.instance.hero.trans.localRotation * Vector3.forward) * activeDis * Time.deltaTime/3.0f;
@@ -324,12 +322,11 @@ public class Truck : MonoBehaviour
 
 	private void DoAppear()
 	{
-		Vector3 position = trans.position;
 		// Distance ahead grows from activeDis until it reaches attackDis, and then dropping
 		// starts.
 		distanceToSpiderMan += activeSpeed * Time.deltaTime;
 		
-		position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distanceToSpiderMan;
+		Vector3 position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distanceToSpiderMan;
 		position.y = 0;
 		trans.position = position;
 		
@@ -374,9 +371,8 @@ public class Truck : MonoBehaviour
 				}
 				case 0:
 				{
-					int dropCount = 0;
+					int dropCount = Random.Range(0, 10);
 					int dropRoad = 0;
-					dropCount = Random.Range(0, 10);
 					// Rolls 0-9: 0-2 drops one burning can, 3-6 drops two cans, 7-9 drops three
 					// cans with exactly one not burning.
 					if(dropCount < 3)
@@ -477,10 +473,9 @@ public class Truck : MonoBehaviour
 
 	private void DoDriveAway()
 	{
-		Vector3 position = trans.position;
 		distanceToSpiderMan += driveAwaySpeed * Time.deltaTime;
 		
-		position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distanceToSpiderMan;
+		Vector3 position = Game.instance.hero.trans.position + (Game.instance.hero.trans.localRotation * Vector3.forward) * distanceToSpiderMan;
 		position.y = 0;
 		trans.position = position;
 
