@@ -152,7 +152,7 @@ public class Game : MonoBehaviour
 		// Police are sent at every third crash and the boss at every fifth; the flags keep each
 		// from spawning again each frame while the count stays on a multiple, and they are not
 		// reset here.
-		if(Hero.ImpactNum%3==0&&addPoliceCar==false&&Hero.ImpactNum>0)
+		if(Hero.ImpactNum%GameConfig.ADDPOLICENUM==0&&addPoliceCar==false&&Hero.ImpactNum>0)
 		{
 			AddPolice();
 			addPoliceCar = true;
@@ -164,7 +164,7 @@ public class Game : MonoBehaviour
 				policeCar[i].updateState();
 			}
 		}
-		if(Hero.ImpactNum%5==0 && addBoss==false&&Hero.ImpactNum>0)
+		if(Hero.ImpactNum%GameConfig.ADDBOSSNUM==0 && addBoss==false&&Hero.ImpactNum>0)
 		{
 			AddBoss();
 			addBoss = true;

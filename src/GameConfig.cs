@@ -118,8 +118,8 @@ public sealed class GameConfig
 		" "
 	};
 	/// <summary>
-	/// These match the crash multiples used in Game.FixedUpdate, which uses literals rather than
-	/// these constants.
+	/// Game.FixedUpdate sends the police at every ADDPOLICENUM-th crash and the boss at every
+	/// ADDBOSSNUM-th.
 	/// </summary>
 	public const byte ADDPOLICENUM = 3;
 	public const byte ADDBOSSNUM = 5;

@@ -533,7 +533,7 @@ public class GameUI :BaseUI
 	{
 		isDoingMagNet = true;
 		_instance.magnetSlider.value = 1f;
-		_instance.magNetLastTime = _instance.magNetTotalTime = 5f;
+		_instance.magNetLastTime = _instance.magNetTotalTime = GameConfig.ITEM_MAGNET_LAST_TIME;
 		_instance.magnetBar.gameObject.SetActive(true);
 	}
     public static bool isMagNet()
@@ -544,7 +544,7 @@ public class GameUI :BaseUI
 	{
 		isDoingNitro = true;
 		_instance.nitroSlider.value = 1f;
-		_instance.nitroLastTime = _instance.nitroTotalTime = 5f;
+		_instance.nitroLastTime = _instance.nitroTotalTime = GameConfig.ITEM_NITRO_LAST_TIME;
 		_instance.nitroBar.gameObject.SetActive(true);
 	}
 
@@ -552,7 +552,7 @@ public class GameUI :BaseUI
 	{
 		isDoingShield = true;
 		_instance.shieldSlider.value = 1f;
-		_instance.shieldLastTime = _instance.shieldTotalTime = 5f;
+		_instance.shieldLastTime = _instance.shieldTotalTime = GameConfig.ITEM_SHIELD_LAST_TIME;
 		_instance.shieldBar.gameObject.SetActive(true);
 	}
 
@@ -709,9 +709,9 @@ public class GameUI :BaseUI
             {
                 isShowTips = false;
                 Vector3 tippos = Tip.localPosition;
-                // The tip slides 720 out to the right, then resets to x=0 while hidden, ready for
+                // The tip slides a screen width out to the right, then resets to x=0 while hidden, ready for
                 // the next slide-in from the left.
-                tippos.x += 720f;
+                tippos.x += GameConfig.SCREEN_WIDTH;
                 GoKitLite.instance.localPositionTo(Tip, .2f, tippos).setCompletionHandler((a) =>
                 {
                     Tip.gameObject.SetActive(false);
@@ -727,7 +727,7 @@ public class GameUI :BaseUI
             isShowTips = true;
             movedis = Hero.getMoveDis()/1000;
             Vector3 pos = Tip.localPosition;
-            pos.x = pos.x - 720f;
+            pos.x = pos.x - GameConfig.SCREEN_WIDTH;
             Tip.localPosition = pos;
             pos.x = 0f;
             GoKitLite.instance.localPositionTo(Tip, .2f, pos);

@@ -273,7 +273,7 @@ public class Hero : MonoBehaviour
                     // A police car and a boss may only be added on every third impact; on
                     // other impacts both requests are cleared. For example impacts 1 and 2
                     // clear them, impact 3 leaves them as they are.
-                    if (ImpactNum % 3 != 0)
+                    if (ImpactNum % GameConfig.ADDPOLICENUM != 0)
                     {
                         Game.instance.addPoliceCar = false;
                         Game.instance.addBoss = false;
@@ -413,7 +413,7 @@ public class Hero : MonoBehaviour
                     isAddPower = true;
                 }
                 ImpactNum++;
-                if (ImpactNum % 3 != 0)
+                if (ImpactNum % GameConfig.ADDPOLICENUM != 0)
                 {
                     Game.instance.addPoliceCar = false;
                     Game.instance.addBoss = false;

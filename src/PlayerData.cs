@@ -48,7 +48,7 @@ public sealed class PlayerData {
     /// <summary>
     /// Indexed by car id, so car 0 costs 0 and car 3 costs 20000.
     /// </summary>
-    private static int[] COST = new int[] { 0, 5000, 10000, 20000, 50000, 100000, 1000000 };
+    private static int[] COST = GameConfig.CAR_PRICE;
 
     private PlayerData() {
     }
@@ -61,8 +61,8 @@ public sealed class PlayerData {
     public static int Blood = 0;
 
     public static bool isDoubleReward = false;
-    public static bool[] isSpiderManUnlock = new bool[5];
-    public static int[] UpgradeLevel = new int[5];
+    public static bool[] isSpiderManUnlock = new bool[GameConfig.SPIDERMAN_AMOUNT];
+    public static int[] UpgradeLevel = new int[GameConfig.SPIDERMAN_AMOUNT];
     public static int LastSpiderManID = 0;
 
     public static bool isSoundOn = true;
@@ -77,7 +77,7 @@ public sealed class PlayerData {
     public static bool buyThankfulGift = false;
     public static bool isMissionInit = false;
 
-    public static int[,] DailyMissions = new int[4,3];
+    public static int[,] DailyMissions = new int[GameConfig.MISSION_COUNT,3];
     #region car store
 
 
@@ -125,7 +125,7 @@ public sealed class PlayerData {
         isDoubleReward = PlayerPrefs.GetInt(DOUBLE_REWARD, 0) == 1;
         LastSpiderManID = PlayerPrefs.GetInt(LAST_SPIDERMAN_ID, 0);
 
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < GameConfig.SPIDERMAN_AMOUNT; i++) {
             UpgradeLevel[i] = PlayerPrefs.GetInt(UPGRADE_LEVEL + i, 0);
             isSpiderManUnlock[i] = PlayerPrefs.GetInt(SPIDERMAN_LOCKED + i, 0) == 1;
         }
@@ -151,12 +151,12 @@ public sealed class PlayerData {
         // initialised. UpdateIsMissionInit writes the same inverted value.
         isMissionInit = PlayerPrefs.GetInt(IS_MISSION_INIT, 1) == 0;
        
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GameConfig.MISSION_COUNT; i++) {
             // Keys join the mission index and the field number. For example, mission 2 progress is
             // stored under "daily_missions21".
-            DailyMissions[i, 0] = PlayerPrefs.GetInt(DAILY_MISSIONS + i + MISSION_ID, 0);
-            DailyMissions[i, 1] = PlayerPrefs.GetInt(DAILY_MISSIONS + i + MISSION_PROGRESS, 0);
-            DailyMissions[i, 2] = PlayerPrefs.GetInt(DAILY_MISSIONS + i + MISSION_GETTED, 0);
+            DailyMissions[i, MISSION_ID] = PlayerPrefs.GetInt(DAILY_MISSIONS + i + MISSION_ID, 0);
+            DailyMissions[i, MISSION_PROGRESS] = PlayerPrefs.GetInt(DAILY_MISSIONS + i + MISSION_PROGRESS, 0);
+            DailyMissions[i, MISSION_GETTED] = PlayerPrefs.GetInt(DAILY_MISSIONS + i + MISSION_GETTED, 0);
         }
     }
     #region  save data
@@ -260,8 +260,8 @@ public sealed class PlayerData {
 
     public static int getAbilityAfterUpgrade(int spidermanid, int ability) {
         // At level 4 there is no next row, so the current value is returned.
-        if (UpgradeLevel[spidermanid] == 4) {
-            return UPGRADE_ABILITY[4, ability];
+        if (UpgradeLevel[spidermanid] == GameConfig.UPGRADE_MAX_LEVEL) {
+            return UPGRADE_ABILITY[GameConfig.UPGRADE_MAX_LEVEL, ability];
         }
         else {
             return UPGRADE_ABILITY[UpgradeLevel[spidermanid] + 1, ability];

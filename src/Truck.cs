@@ -247,7 +247,7 @@ public class Truck : MonoBehaviour
 			case State.DriveAway:
 			{
 				// Bonus given once on every entry to DriveAway.
-				Hero.toolScore += 5000;
+				Hero.toolScore += GameConfig.TRUCK_SCORE;
 				break;
 			}
 		}
