@@ -323,7 +323,7 @@ public class Game : MonoBehaviour
 		{		
 			unRefreshSpecial.Clear();
 			
-			string vacSceneName = null;	
+			string specialSceneName = null;	
 			SpecialScene special = null;
 			SpecialScene.SceneConfig sceneConfig = null;
 			
@@ -352,7 +352,7 @@ public class Game : MonoBehaviour
 							int idx = getElementIdx(sceneConfig.names, scene.nextScene.name);
 							if(idx+1 >= 0 && idx+1<sceneConfig.names.Length)
 							{
-								vacSceneName = sceneConfig.names[idx + 1];
+								specialSceneName = sceneConfig.names[idx + 1];
 							}
 							
 							break;
@@ -366,7 +366,7 @@ public class Game : MonoBehaviour
 						if(totalSceneDis + 20 > sceneConfig.dis)	
 						{
 							sceneConfig.refreshed = true;
-							vacSceneName = sceneConfig.names[0];		
+							specialSceneName = sceneConfig.names[0];		
 							break;
 						}
 					}
@@ -396,14 +396,14 @@ public class Game : MonoBehaviour
 					}
 					else 
 					{
-						vacSceneName = sceneConfig.names[UnityEngine.Random.Range(0, sceneConfig.names.Length)];
+						specialSceneName = sceneConfig.names[UnityEngine.Random.Range(0, sceneConfig.names.Length)];
 					}
 				}
 			}
 			
-			if(vacSceneName != null)
+			if(specialSceneName != null)
 			{
-				nextSceneName = vacSceneName;
+				nextSceneName = specialSceneName;
 			}
 			else if(totalSceneDis < 1180)
 			{				

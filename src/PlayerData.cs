@@ -283,7 +283,7 @@ public sealed class PlayerData {
         PlayerPrefs.SetFloat(MUSIC_VOLUME, musicVolume);
     }
     #endregion 
-    #region invade mission path
+    #region missions
     public static void UpdateIsMissionInit(bool ismissioninit) {
         isMissionInit = ismissioninit;
         PlayerPrefs.SetInt(IS_MISSION_INIT, isMissionInit ? 0 : 1);
