@@ -709,8 +709,8 @@ public class GameUI :BaseUI
             {
                 isShowTips = false;
                 Vector3 tippos = Tip.localPosition;
-                // The tip slides a screen width out to the right, then resets to x=0 while hidden, ready for
-                // the next slide-in from the left.
+                // The tip slides a screen width out to the right, then resets to x=0 while hidden,
+                // ready for the next slide-in from the left.
                 tippos.x += GameConfig.SCREEN_WIDTH;
                 GoKitLite.instance.localPositionTo(Tip, .2f, tippos).setCompletionHandler((a) =>
                 {
